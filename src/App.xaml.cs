@@ -1,4 +1,3 @@
-using CsImageOCR.Lib;
 using System.Windows;
 using System.Windows.Threading;
 
@@ -9,5 +8,10 @@ namespace CsImageOCR
     /// </summary>
     public partial class App : Application
     {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            Settings.LoadSettingsData();
+            base.OnStartup(e);
+        }
     }
 }
