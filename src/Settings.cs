@@ -3,6 +3,7 @@ using System.Linq;
 using System.Diagnostics;
 using System.Xml.Linq;
 using System.IO;
+using System.Globalization;
 
 namespace CsImageOCR
 {
@@ -43,8 +44,8 @@ namespace CsImageOCR
         {
             if (_doc == null)
                 return;
-            // ToString uses the current culture, so 1.5 may be stored as "1,5".
-            SetFrameworkSetting(_doc, sectionName, settingName, value.ToString(), chkmodify: modifyFile);
+            SetFrameworkSetting(_doc, sectionName, settingName, value.ToString(CultureInfo.InvariantCulture),
+                chkmodify: modifyFile);
         }
 
         public static void SetSetting(string sectionName, string settingName, bool value,

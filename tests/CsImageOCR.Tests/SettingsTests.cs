@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Xml.Linq;
 using Xunit;
@@ -30,7 +31,16 @@ namespace CsImageOCR.Tests
 
             Settings.SetSetting("OCR", "Language", "kor");
             Settings.SetSetting("OCR", "Threshold", 128);
-            Settings.SetSetting("Image", "Scale", 1.5f);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Settings.SetSetting("Image", "Scale", 1.5f);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Settings.SetSetting("Image", "Invert", true);
 
             Assert.Equal("kor", Saved(path, "OCR", "Language"));
