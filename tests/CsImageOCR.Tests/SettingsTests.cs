@@ -9,12 +9,12 @@ namespace CsImageOCR.Tests
     {
         private const string Original = "<OCRConfig><OCR><Language>eng</Language></OCR></OCRConfig>";
 
-        private static string LoadFrom(string xml)
+        private static string LoadOriginal()
         {
             Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
             string path = Path.Combine("Config", "OCRConfig.xml");
             Directory.CreateDirectory("Config");
-            File.WriteAllText(path, xml);
+            File.WriteAllText(path, Original);
             Settings.LoadSettingsData();
             return path;
         }
@@ -27,7 +27,7 @@ namespace CsImageOCR.Tests
         [Fact]
         public void EachOverloadSavesItsValue()
         {
-            string path = LoadFrom(Original);
+            string path = LoadOriginal();
 
             Settings.SetSetting("OCR", "Language", "kor");
             Settings.SetSetting("OCR", "Threshold", 128);
@@ -52,7 +52,7 @@ namespace CsImageOCR.Tests
         [Fact]
         public void InMemoryChangeIsWrittenByTheNextSave()
         {
-            string path = LoadFrom(Original);
+            string path = LoadOriginal();
 
             Settings.SetSetting("OCR", "Language", "kor", modifyFile: false);
             Assert.Equal(Original, File.ReadAllText(path));
@@ -65,7 +65,7 @@ namespace CsImageOCR.Tests
         [Fact]
         public void LoadDropsInMemoryChangesAndThrowsWithoutFile()
         {
-            string path = LoadFrom(Original);
+            string path = LoadOriginal();
 
             Settings.SetSetting("OCR", "Language", "kor", modifyFile: false);
             Settings.LoadSettingsData();
