@@ -103,9 +103,9 @@ namespace CsImageOCR
             }
             catch (Exception e)
             {
-                // Failures only reach debug output, and the caller is not told.
+                // Failures are written to debug output and passed on to the caller.
                 Debug.WriteLine(e.Message);
-                return;
+                throw;
             }
         }
 

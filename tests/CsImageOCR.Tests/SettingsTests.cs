@@ -63,7 +63,7 @@ namespace CsImageOCR.Tests
         }
 
         [Fact]
-        public void LoadDropsInMemoryChangesAndThrowsWithoutFile()
+        public void LoadDropsInMemoryChangesAndLoadAndSaveThrowWithoutFile()
         {
             string path = LoadOriginal();
 
@@ -74,6 +74,8 @@ namespace CsImageOCR.Tests
 
             File.Delete(path);
             Assert.Throws<FileNotFoundException>(() => Settings.LoadSettingsData());
+            Directory.Delete("Config");
+            Assert.Throws<DirectoryNotFoundException>(() => Settings.SetSetting("OCR", "Language", "kor"));
         }
     }
 }
