@@ -36,7 +36,7 @@ namespace CsImageOCR
         {
             if (_doc == null)
                 return;
-            SetFrameworkSetting(_doc, sectionName, settingName, valueStr, chkmodify: modifyFile);
+            SetFrameworkSetting(_doc, sectionName, settingName, valueStr, modifyFile: modifyFile);
         }
 
         public static void SetSetting(string sectionName, string settingName, float value,
@@ -45,7 +45,7 @@ namespace CsImageOCR
             if (_doc == null)
                 return;
             SetFrameworkSetting(_doc, sectionName, settingName, value.ToString(CultureInfo.InvariantCulture),
-                chkmodify: modifyFile);
+                modifyFile: modifyFile);
         }
 
         public static void SetSetting(string sectionName, string settingName, bool value,
@@ -54,7 +54,7 @@ namespace CsImageOCR
             if (_doc == null)
                 return;
 
-            SetFrameworkSetting(_doc, sectionName, settingName, value.ToString(), chkmodify: modifyFile);
+            SetFrameworkSetting(_doc, sectionName, settingName, value.ToString(), modifyFile: modifyFile);
         }
 
         public static void SetSetting(string sectionName, string settingName, int value,
@@ -63,11 +63,11 @@ namespace CsImageOCR
             if (_doc == null)
                 return;
             SetFrameworkSetting(_doc, sectionName, settingName, value.ToString(),
-                chkmodify: modifyFile);
+                modifyFile: modifyFile);
         }
 
         private static void SetFrameworkSetting(XDocument? settingDoc, string sectionName, string settingName, string valueStr,
-            string fallback=null, bool chkmodify = false)
+            string fallback=null, bool modifyFile = false)
         {
             if (_doc == null) return;
             try
@@ -99,7 +99,7 @@ namespace CsImageOCR
 
                 // The save writes the whole document, including earlier changes that were kept in
                 // memory only.
-                SaveSetting(_doc, chkmodify);
+                SaveSetting(_doc, modifyFile);
             }
             catch (Exception e)
             {
@@ -109,11 +109,11 @@ namespace CsImageOCR
             }
         }
 
-        private static void SaveSetting(XDocument doc, bool chkmodify=true)
+        private static void SaveSetting(XDocument doc, bool modifyFile=true)
         {
             if (doc == null)
                 return;
-            if(chkmodify)doc.Save(_settingsPath);
+            if(modifyFile)doc.Save(_settingsPath);
         }
 
         public static void LoadSettingsData()
