@@ -36,7 +36,7 @@ namespace CsImageOCR
         {
             if (_doc == null)
                 return;
-            SetFrameworkSetting(_doc, sectionName, settingName, valueStr, modifyFile: modifyFile);
+            SetSettingInDocument(_doc, sectionName, settingName, valueStr, modifyFile: modifyFile);
         }
 
         public static void SetSetting(string sectionName, string settingName, float value,
@@ -44,7 +44,7 @@ namespace CsImageOCR
         {
             if (_doc == null)
                 return;
-            SetFrameworkSetting(_doc, sectionName, settingName, value.ToString(CultureInfo.InvariantCulture),
+            SetSettingInDocument(_doc, sectionName, settingName, value.ToString(CultureInfo.InvariantCulture),
                 modifyFile: modifyFile);
         }
 
@@ -54,7 +54,7 @@ namespace CsImageOCR
             if (_doc == null)
                 return;
 
-            SetFrameworkSetting(_doc, sectionName, settingName, value.ToString(), modifyFile: modifyFile);
+            SetSettingInDocument(_doc, sectionName, settingName, value.ToString(), modifyFile: modifyFile);
         }
 
         public static void SetSetting(string sectionName, string settingName, int value,
@@ -62,11 +62,11 @@ namespace CsImageOCR
         {
             if (_doc == null)
                 return;
-            SetFrameworkSetting(_doc, sectionName, settingName, value.ToString(),
+            SetSettingInDocument(_doc, sectionName, settingName, value.ToString(),
                 modifyFile: modifyFile);
         }
 
-        private static void SetFrameworkSetting(XDocument? settingDoc, string sectionName, string settingName, string valueStr,
+        private static void SetSettingInDocument(XDocument? settingDoc, string sectionName, string settingName, string valueStr,
             string fallback=null, bool modifyFile = false)
         {
             if (_doc == null) return;
